@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Text.RegularExpressions;
+
+namespace Zennorex
+{
+    public class MachiningParamsHandler
+    {
+        private static void ShowException(Exception exp)
+        {
+            MessageBox.Show(exp.ToString(), "Error!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+
+        public static bool Get<T>(ref object welrivikParams, string query, ref T value)
+        {
+            try
+            {
+                var retVal = GetValue(welrivikParams, query);
+                if (retVal == null)
+                    return false;
+                value = (T)retVal;
+                return true;
+            }
+            catch (Exception exp)
+            {
+                ShowException(exp);
+                return false;
+            }
+        }
+
+        public static bool Set<T>(ref object welrivikParams, string query, T value)
+        {
+            try
+            {
+                var welrivikParamsProperty = welrivikParams.GetType().GetProperty(query.Split('.')[0]);
+                object oldParent = null;
+                SetValue(welrivikParams, oldParent, welrivikParamsProperty, query, value);
+                return true;
+            }
+            catch (Exception exp)
+            {
+                ShowException(exp);
+                return false;
+            }
+        }
+
+        private static object GetValue(object parent, string query)
+        {
+            if (parent == null)
+                return null;
+            var queryParts = query.Split('.');
+            if (queryParts.Length == 0)
+                return null;
+            var objType = parent.GetType();
+            var members = objType.GetProperties();
+            var methods = objType.GetMethods();
+            string pattern = "\\[(\\d|\\d\\d)\\]";
+            var part = queryParts[0];
+            Match m = Regex.Match(part, pattern, RegexOptions.IgnoreCase);
+            bool isArray = false;
+            if (m.Success)
+            {
+                isArray = true;
+                part = part.Replace(m.Groups[0].Value.ToString(), "");
+            }
+
+            var prop = members.ToList().FindAll(property => { return property.Name.ToLower() == part.ToLower(); });
+            var meth = methods.ToList().FindAll(method => { return method.Name.ToLower() == part.ToLower(); });
+            if (prop.Count != 1 && meth.Count != 1)
+                return null;
+            object value = null;
+            if (prop.Count == 1)
+            {
+                if (isArray)
+                    value = prop[0].GetValue(parent, new object[] { int.Parse(m.Groups[1].Value) });
+                else
+                    value = prop[0].GetValue(parent, null);
+            }
+            else
+            {
+                value = meth.ToList()[0].Invoke(parent, null);
+            }
+
+            if (queryParts.Length == 1)
+                return value;
+
+            var iDot = query.IndexOf(".");
+            string pendingQuery = query.Substring(iDot + 1);
+            return GetValue(value, pendingQuery);
+        }
+
+        private static void SetValue<T>(object parent, object oldParent, PropertyInfo parentProperty, string query, T value)
+        {
+            if (parent == null)
+                return;
+            var queryParts = query.Split('.');
+            if (queryParts.Length == 0)
+                return;
+            var objType = parent.GetType();
+            var members = objType.GetProperties();
+            var methods = objType.GetMethods();
+            string pattern = "\\[(\\d|\\d\\d)\\]";
+            var part = queryParts[0];
+            Match m = Regex.Match(part, pattern, RegexOptions.IgnoreCase);
+            bool isArray = false;
+            if (m.Success)
+            {
+                isArray = true;
+                part = part.Replace(m.Groups[0].Value.ToString(), "");
+            }
+
+            var prop = members.ToList().FindAll(property => { return property.Name.ToLower() == part.ToLower(); });
+            var meth = methods.ToList().FindAll(method => { return method.Name.ToLower() == part.ToLower(); });
+            if (prop.Count != 1 && meth.Count != 1)
+                return;
+
+            if (objType.ToString() == "ModuleWorks.Vectord")
+            {
+                var iDot1 = query.IndexOf(".");
+                string pendingQuery1 = query.Substring(iDot1 + 1);
+                double x = Convert.ToDouble(GetValue(parent, "X"));
+                double y = Convert.ToDouble(GetValue(parent, "Y"));
+                double z = Convert.ToDouble(GetValue(parent, "Z"));
+                double valueInner = Convert.ToDouble(value);
+                ModuleWorks.Vectord vecValue = new ModuleWorks.Vectord();
+                switch (pendingQuery1.ToLower())
+                {
+                    case "x":
+                        vecValue = new ModuleWorks.Vectord(valueInner, y, z);
+                        break;
+                    case "y":
+                        vecValue = new ModuleWorks.Vectord(x, valueInner, z);
+                        break;
+                    case "z":
+                        vecValue = new ModuleWorks.Vectord(x, y, valueInner);
+                        break;
+                    default:
+                        break;
+                }
+                try
+                {
+                    parentProperty.SetValue(oldParent, vecValue, null);
+                }
+                catch (Exception exp)
+                {
+                    Console.WriteLine(exp.Message);
+                }
+                return;
+            }
+
+
+            object valueOuter = null;
+            if (prop.Count == 1)
+            {
+                if (queryParts.Length != 1)
+                {
+                    parentProperty = prop[0];
+                    oldParent = parent;
+                    if (isArray)
+                        valueOuter = prop[0].GetValue(parent, new object[] { int.Parse(m.Groups[1].Value) });
+                    else
+                        valueOuter = prop[0].GetValue(parent, null);
+                }
+            }
+            else
+            {
+                valueOuter = meth.ToList()[0].Invoke(parent, null);
+            }
+
+            if (queryParts.Length == 1)
+            {
+                try
+                {
+                    prop[0].SetValue(parent, value, null);
+
+                }
+                catch (Exception exp)
+                {
+                    Console.WriteLine(exp.Message);
+                }
+            }
+            else
+            {
+                var iDot = query.IndexOf(".");
+                string pendingQuery = query.Substring(iDot + 1);
+                SetValue(valueOuter, oldParent, parentProperty, pendingQuery, value);
+            }
+        }
+    }
+}
