@@ -79,5 +79,14 @@ namespace Zennorex.Tests
             Assert.NotSame(old, tip);
             Assert.Equal(new[] { 1.0, 9, 3 }, new[] { tip.X, tip.Y, tip.Z });
         }
+
+        [Fact]
+        public void SetOfAFinalIndexedPartChangesThatElementOnly()
+        {
+            Assert.True(MachiningParamsHandler.Set(ref p, "Tool.GetHolder.Pass[1]", 7.25));
+            Assert.Equal(7.25, Read<double>("Tool.GetHolder.Pass[1]"));
+            Assert.Equal(0.5, Read<double>("Tool.GetHolder.Pass[0]"));
+            Assert.Equal(2.5, Read<double>("Tool.GetHolder.Pass[2]"));
+        }
     }
 }

@@ -173,7 +173,10 @@ namespace Zennorex
             {
                 try
                 {
-                    prop[0].SetValue(parent, value, null);
+                    if (isArray)
+                        prop[0].SetValue(parent, value, new object[] { int.Parse(m.Groups[1].Value) });
+                    else
+                        prop[0].SetValue(parent, value, null);
 
                 }
                 catch (Exception exp)
