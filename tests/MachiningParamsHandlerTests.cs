@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using ModuleWorks;
 using ModuleWorks.ToolpathParameters;
 using Xunit;
@@ -27,6 +28,8 @@ namespace Zennorex.Tests
 
         public Vectord Tip { get; set; } = new Vectord(1, 2, 3);
 
+        public Vectord Origin { get; } = new Vectord(0, 0, 0);
+
         public AxisType Axis { get; set; }
 
         public Holder GetHolder()
@@ -51,6 +54,27 @@ namespace Zennorex.Tests
             return value;
         }
 
+        // Calls Set, closing the "Error!" box that a failure shows.
+        private bool SetClosingErrorBox<T>(string query, T value)
+        {
+            string shown = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    shown = form.Text;
+                    form.Close();
+                    break;
+                }
+            };
+            timer.Start();
+            var result = MachiningParamsHandler.Set(ref p, query, value);
+            timer.Stop();
+            Assert.Equal(result ? null : "Error!", shown);
+            return result;
+        }
+
         [Fact]
         public void GetReadsPropertiesMethodsIndexesInAnyCase()
         {
@@ -68,6 +92,9 @@ namespace Zennorex.Tests
             Assert.True(MachiningParamsHandler.Set(ref p, "Tool.Axis", AxisType.MCM_5AX_AT_LINE));
             Assert.Equal(55, Read<double>("Tool.GetHolder.Length"));
             Assert.Equal(AxisType.MCM_5AX_AT_LINE, Read<AxisType>("Tool.Axis"));
+            Assert.False(SetClosingErrorBox("Tool.GetHolder.Length", "long"));
+            Assert.False(SetClosingErrorBox("Tool.GetHolder", 1.0));
+            Assert.Equal(55, Read<double>("Tool.GetHolder.Length"));
         }
 
         [Fact]
@@ -78,6 +105,7 @@ namespace Zennorex.Tests
             var tip = ((Params)p).Tool.Tip;
             Assert.NotSame(old, tip);
             Assert.Equal(new[] { 1.0, 9, 3 }, new[] { tip.X, tip.Y, tip.Z });
+            Assert.False(SetClosingErrorBox("Tool.Origin.X", 5.0));
         }
 
         [Fact]

@@ -146,6 +146,7 @@ namespace Zennorex
                 catch (Exception exp)
                 {
                     Console.WriteLine(exp.Message);
+                    throw;
                 }
                 return;
             }
@@ -182,6 +183,7 @@ namespace Zennorex
                 catch (Exception exp)
                 {
                     Console.WriteLine(exp.Message);
+                    throw;
                 }
             }
             else
