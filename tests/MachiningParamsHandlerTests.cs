@@ -71,7 +71,7 @@ namespace Zennorex.Tests
             timer.Start();
             var result = MachiningParamsHandler.Set(ref p, query, value);
             timer.Stop();
-            Assert.Equal(result ? null : "Error!", shown);
+            Assert.Equal("Error!", shown);
             return result;
         }
 
