@@ -13,11 +13,11 @@ namespace Zennorex
             MessageBox.Show(exp.ToString(), "Error!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
-        public static bool Get<T>(ref object welrivikParams, string query, ref T value)
+        public static bool Get<T>(ref object toolpathParams, string query, ref T value)
         {
             try
             {
-                var retVal = GetValue(welrivikParams, query);
+                var retVal = GetValue(toolpathParams, query);
                 if (retVal == null)
                     return false;
                 value = (T)retVal;
@@ -30,13 +30,13 @@ namespace Zennorex
             }
         }
 
-        public static bool Set<T>(ref object welrivikParams, string query, T value)
+        public static bool Set<T>(ref object toolpathParams, string query, T value)
         {
             try
             {
-                var welrivikParamsProperty = welrivikParams.GetType().GetProperty(query.Split('.')[0]);
+                var toolpathParamsProperty = toolpathParams.GetType().GetProperty(query.Split('.')[0]);
                 object oldParent = null;
-                SetValue(welrivikParams, oldParent, welrivikParamsProperty, query, value);
+                SetValue(toolpathParams, oldParent, toolpathParamsProperty, query, value);
                 return true;
             }
             catch (Exception exp)
