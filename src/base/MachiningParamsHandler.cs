@@ -118,23 +118,23 @@ namespace Zennorex
 
             if (objType.ToString() == "ModuleWorks.Vectord")
             {
-                var iDot1 = query.IndexOf(".");
-                string pendingQuery1 = query.Substring(iDot1 + 1);
+                var iDot = query.IndexOf(".");
+                string pendingQuery = query.Substring(iDot + 1);
                 double x = Convert.ToDouble(GetValue(parent, "X"));
                 double y = Convert.ToDouble(GetValue(parent, "Y"));
                 double z = Convert.ToDouble(GetValue(parent, "Z"));
-                double valueInner = Convert.ToDouble(value);
+                double componentValue = Convert.ToDouble(value);
                 ModuleWorks.Vectord vecValue = new ModuleWorks.Vectord();
-                switch (pendingQuery1.ToLower())
+                switch (pendingQuery.ToLower())
                 {
                     case "x":
-                        vecValue = new ModuleWorks.Vectord(valueInner, y, z);
+                        vecValue = new ModuleWorks.Vectord(componentValue, y, z);
                         break;
                     case "y":
-                        vecValue = new ModuleWorks.Vectord(x, valueInner, z);
+                        vecValue = new ModuleWorks.Vectord(x, componentValue, z);
                         break;
                     case "z":
-                        vecValue = new ModuleWorks.Vectord(x, y, valueInner);
+                        vecValue = new ModuleWorks.Vectord(x, y, componentValue);
                         break;
                     default:
                         break;
@@ -152,7 +152,7 @@ namespace Zennorex
             }
 
 
-            object valueOuter = null;
+            object partValue = null;
             if (prop.Count == 1)
             {
                 if (queryParts.Length != 1)
@@ -160,14 +160,14 @@ namespace Zennorex
                     parentProperty = prop[0];
                     oldParent = parent;
                     if (isArray)
-                        valueOuter = prop[0].GetValue(parent, new object[] { int.Parse(m.Groups[1].Value) });
+                        partValue = prop[0].GetValue(parent, new object[] { int.Parse(m.Groups[1].Value) });
                     else
-                        valueOuter = prop[0].GetValue(parent, null);
+                        partValue = prop[0].GetValue(parent, null);
                 }
             }
             else
             {
-                valueOuter = meth.ToList()[0].Invoke(parent, null);
+                partValue = meth.ToList()[0].Invoke(parent, null);
             }
 
             if (queryParts.Length == 1)
@@ -190,7 +190,7 @@ namespace Zennorex
             {
                 var iDot = query.IndexOf(".");
                 string pendingQuery = query.Substring(iDot + 1);
-                SetValue(valueOuter, oldParent, parentProperty, pendingQuery, value);
+                SetValue(partValue, oldParent, parentProperty, pendingQuery, value);
             }
         }
     }
