@@ -63,7 +63,7 @@ namespace Zennorex
             if (m.Success)
             {
                 isArray = true;
-                part = part.Replace(m.Groups[0].Value.ToString(), "");
+                part = part.Replace(m.Groups[0].Value, "");
             }
 
             var prop = members.ToList().FindAll(property => { return property.Name.ToLower() == part.ToLower(); });
@@ -80,7 +80,7 @@ namespace Zennorex
             }
             else
             {
-                value = meth.ToList()[0].Invoke(parent, null);
+                value = meth[0].Invoke(parent, null);
             }
 
             if (queryParts.Length == 1)
@@ -108,7 +108,7 @@ namespace Zennorex
             if (m.Success)
             {
                 isArray = true;
-                part = part.Replace(m.Groups[0].Value.ToString(), "");
+                part = part.Replace(m.Groups[0].Value, "");
             }
 
             var prop = members.ToList().FindAll(property => { return property.Name.ToLower() == part.ToLower(); });
@@ -167,7 +167,7 @@ namespace Zennorex
             }
             else
             {
-                partValue = meth.ToList()[0].Invoke(parent, null);
+                partValue = meth[0].Invoke(parent, null);
             }
 
             if (queryParts.Length == 1)
